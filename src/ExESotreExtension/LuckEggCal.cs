@@ -206,7 +206,7 @@ namespace ExESotreExtension
         {
             string freshPrice = string.Format("fP:{0}", FreshCoin);
             string charPrice = string.Format("cP:{0},{1},{2},{3}", CharPrice[0], CharPrice[1], CharPrice[2], CharPrice[3]);
-            return string.Format("{0} \r\n {1}",charPrice, freshPrice);
+            return string.Format("{0}\r\n{1}",charPrice, freshPrice);
         }
     }
 }

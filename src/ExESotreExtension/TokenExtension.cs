@@ -24,6 +24,7 @@ namespace ExESotreExtension
 			{
 				int[] updataEp = {1, 4, 8, 64, 128};
 				charExp = Math.Max(charExp, updataEp[charlevel - 1]);
+				charIndex = binaryExp.ToString();
 				error = "ok";
 			}
 			else 

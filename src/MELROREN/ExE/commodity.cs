@@ -200,6 +200,41 @@ namespace MELROREN.ExE
 	}
 
 	/// <summary>
+	/// The ruby packs bought with money; arrays that share an index describe the same pack.
+	/// </summary>
+	public class CashCommodity
+	{
+		public string[]				CommoditysID;
+		public int[]				commodityParam;
+		public int[]				giftParam;
+
+		public CashCommodity()
+		{
+			CommoditysID = new string[]{"com.dorsalio.egg.ruby1",
+										"com.dorsalio.egg.ruby2",
+										"com.dorsalio.egg.ruby3",
+										"com.dorsalio.egg.ruby4",
+										"com.dorsalio.egg.ruby5"};
+			commodityParam = new int[]{60, 300, 980, 1980, 3280};
+			giftParam = new int[]{0, 30, 110, 260, 600};
+		}
+
+		public ExEIncentive.Incentive ConvertToIncentive(string vID)
+		{
+			for(int i = 0; i<CommoditysID.Length; ++i)
+			{
+				if(CommoditysID[i] == vID)
+				{
+					ExEIncentive.Incentive incentive = new ExEIncentive.Incentive(1, "红宝石礼包");
+					incentive.Ruby = commodityParam[i] + giftParam[i];
+					return incentive;
+				}
+			}
+			return null;
+		}
+	}
+
+	/// <summary>
 	/// Gives a random coin bonus whenever the stored next bonus time has passed, then pushes that
 	/// time further out.
 	/// </summary>
