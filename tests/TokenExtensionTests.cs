@@ -264,7 +264,7 @@ public class TokenExtensionTests
 	}
 
 	[Fact]
-	public void GotMissionToken_PaysAndMarksRewarded_UnknownIdxRefused()
+	public void GotMissionToken_PaysOnceWhenComplete_RefusesOthers()
 	{
 		int process = 3, token = 0;
 		string error;
@@ -272,6 +272,15 @@ public class TokenExtensionTests
 		Assert.Equal("ok", error);
 		Assert.Equal(DailyMissionInfor.Missions[0].Reward, token);
 		Assert.Equal(DailyMissionInfor.Missions[0].TargetNums + 1, process);
+
+		TokenExtension.GotMissionToken(0, ref process, ref token, out error);
+		Assert.Equal("AlreadyReviced", error);
+		Assert.Equal(DailyMissionInfor.Missions[0].Reward, token);
+
+		process = 2;
+		TokenExtension.GotMissionToken(0, ref process, ref token, out error);
+		Assert.Equal("disallow", error);
+		Assert.Equal(DailyMissionInfor.Missions[0].Reward, token);
 
 		TokenExtension.GotMissionToken(DailyMissionInfor.Missions.Length, ref process, ref token, out error);
 		Assert.Equal("unknow Error", error);

@@ -276,6 +276,16 @@ namespace ExESotreExtension
                 return;
             }
             DailyMissionSet missionSet = DailyMissionInfor.Missions[idx];
+            if (missionProcess < missionSet.TargetNums)
+            {
+                error = DISALLOW;
+                return;
+            }
+            if (missionProcess == missionSet.TargetNums + 1)
+            {//TargetNums + 1 marks a rewarded mission
+                error = "AlreadyReviced";
+                return;
+            }
             token = token + missionSet.Reward;
             missionProcess = missionSet.TargetNums + 1;
             error = TokenTradeRslt.success;
