@@ -399,48 +399,46 @@ namespace MELROREN.ExE
 
 
 			//bomb
-			nTmpMaxLv = SpeedDown_s;
-			// EMP is 11, so the array holds levels 0 to 10 and matches the cap of SpeedDown_s,
-			// which is 10.
-			tmpPrice = new int[EMP]{99999, 200, 400, 600, 1000, 2000, 3000, 4000, 5000, 6000, 7000};
-			skillPriceDic.Add(0, tmpPrice);
-			nSkillLvDic.Add(0, nTmpMaxLv);
+			nTmpMaxLv = 10;
+			tmpPrice = new int[11]{99999, 200, 400, 600, 1000, 2000, 3000, 4000, 5000, 6000, 7000};
+			skillPriceDic.Add(bomb, tmpPrice);
+			nSkillLvDic.Add(bomb, nTmpMaxLv);
 			
 			//shield
-			nTmpMaxLv = SpeedDown_s;
-			tmpPrice = new int[EMP]{99999, 300, 600, 900, 1500, 3000, 4500, 6000, 7500, 9000, 10000};
-			skillPriceDic.Add(1, tmpPrice);
-			nSkillLvDic.Add(1, nTmpMaxLv);			
+			nTmpMaxLv = 10;
+			tmpPrice = new int[11]{99999, 300, 600, 900, 1500, 3000, 4500, 6000, 7500, 9000, 10000};
+			skillPriceDic.Add(shield, tmpPrice);
+			nSkillLvDic.Add(shield, nTmpMaxLv);			
 
 			//speedUp
-			nTmpMaxLv = SpeedDown_s;
-			tmpPrice = new int[EMP]{99999, 400, 800, 1200, 2000, 3000, 4000, 5000, 6000, 7000, 8000};
-			skillPriceDic.Add(2, tmpPrice);
-			nSkillLvDic.Add(2, nTmpMaxLv);
+			nTmpMaxLv = 10;
+			tmpPrice = new int[11]{99999, 400, 800, 1200, 2000, 3000, 4000, 5000, 6000, 7000, 8000};
+			skillPriceDic.Add(speedUp, tmpPrice);
+			nSkillLvDic.Add(speedUp, nTmpMaxLv);
 			
 			//magnet
-			nTmpMaxLv = SpeedDown_s;
-			tmpPrice = new int[EMP]{99999, 400, 800, 1200, 2000, 3000, 4000, 5000, 6000, 7000, 8000};
-			skillPriceDic.Add(3, tmpPrice);
-			nSkillLvDic.Add(3, nTmpMaxLv);
+			nTmpMaxLv = 10;
+			tmpPrice = new int[11]{99999, 400, 800, 1200, 2000, 3000, 4000, 5000, 6000, 7000, 8000};
+			skillPriceDic.Add(magnet, tmpPrice);
+			nSkillLvDic.Add(magnet, nTmpMaxLv);
 				
 			//powerUp
-			nTmpMaxLv = SpeedDown_s;
-			tmpPrice = new int[EMP]{99999, 500, 1000, 1500, 3000, 4500, 6000, 7500, 9000, 10500, 12000};
-			skillPriceDic.Add(4, tmpPrice);
-			nSkillLvDic.Add(4, nTmpMaxLv);
+			nTmpMaxLv = 10;
+			tmpPrice = new int[11]{99999, 500, 1000, 1500, 3000, 4500, 6000, 7500, 9000, 10500, 12000};
+			skillPriceDic.Add(powerUp, tmpPrice);
+			nSkillLvDic.Add(powerUp, nTmpMaxLv);
 			
 			//addMem
-			nTmpMaxLv = SpeedDown_s;
-			tmpPrice = new int[EMP]{99999, 300, 600, 900, 1500, 3000, 4500, 6000, 7500, 9000, 10000};
-			skillPriceDic.Add(5, tmpPrice);
-			nSkillLvDic.Add(5, nTmpMaxLv);
+			nTmpMaxLv = 10;
+			tmpPrice = new int[11]{99999, 300, 600, 900, 1500, 3000, 4500, 6000, 7500, 9000, 10000};
+			skillPriceDic.Add(addMem, tmpPrice);
+			nSkillLvDic.Add(addMem, nTmpMaxLv);
 			
 			//allTerr
-			nTmpMaxLv = SpeedDown_s;
-			tmpPrice = new int[EMP]{99999, 200, 400, 600, 1000, 2000, 3000, 4000, 5000, 6000, 7000};
-			skillPriceDic.Add(6, tmpPrice);
-			nSkillLvDic.Add(6, nTmpMaxLv);
+			nTmpMaxLv = 10;
+			tmpPrice = new int[11]{99999, 200, 400, 600, 1000, 2000, 3000, 4000, 5000, 6000, 7000};
+			skillPriceDic.Add(allTerr, tmpPrice);
+			nSkillLvDic.Add(allTerr, nTmpMaxLv);
 
 
 
@@ -455,10 +453,10 @@ namespace MELROREN.ExE
 
 			
 			//snowBall
-			nTmpMaxLv = SpeedDown_s;
-			tmpPrice = new int[EMP]{99999, 200, 400, 600, 1000, 2000, 3000, 4000, 5000, 6000, 7000};
-			skillPriceDic.Add(7, tmpPrice);
-			nSkillLvDic.Add(7, nTmpMaxLv);
+			nTmpMaxLv = 10;
+			tmpPrice = new int[11]{99999, 200, 400, 600, 1000, 2000, 3000, 4000, 5000, 6000, 7000};
+			skillPriceDic.Add(snowBall, tmpPrice);
+			nSkillLvDic.Add(snowBall, nTmpMaxLv);
 
 			//addVisibility
 			nTmpMaxLv = 5;
