@@ -107,13 +107,13 @@ namespace ExESotreExtension
 			rewardInfo = new LvRewardInfo[ param.Length ];
 			for(int i = 0; i < param.Length; i++)
 			{
-				rewardInfo[i] = GetRewardInfo( (int)param[i] );
+				rewardInfo[i] = GetRewardInfo( param[i] );
 				if( rewardInfo[i]._id == -1 )
 				{//unknown leverup id
 					error = "unknown";
 					return;
 				}
-				int idByte = (int)(rewardInfo[i]._id / 8);
+				int idByte = rewardInfo[i]._id / 8;
 				int inByteIdx = rewardInfo[i]._id % 8;
 				if ((userData[ idByte ] & (1 << inByteIdx)) == 0)//判断
 				{

@@ -121,8 +121,8 @@ namespace ExESotreExtension
         {
             error = "ok";
             int _gameMode = gameMode & 0xffff;
-            int _bonus = gameMode >> 16; ;
-            float bonusRate = ((float)_bonus) * 0.1f + 1;
+            int _bonus = gameMode >> 16;
+            float bonusRate = _bonus * 0.1f + 1;
             Console.WriteLine(string.Format("_gameMode : {0} _bonus : {1}", _gameMode, _bonus));
             int gainedCoin;
 
@@ -167,8 +167,8 @@ namespace ExESotreExtension
         public static void GotLevelToken(int gameMode, int sceneID, int rank, int pickCoin, int missionCoin, int lvUpCoin, int rebornCoin, int missionRuby, ref int weeklyGot, ref int coin, ref int ruby, out string error)
         {
             int _gameMode = gameMode & 0xffff;
-            int _bonus = gameMode >> 16; ;
-            float bonusRate = ((float)_bonus) * 0.1f + 1;
+            int _bonus = gameMode >> 16;
+            float bonusRate = _bonus * 0.1f + 1;
 
             error = OK;
             int gainedCoin;
@@ -216,8 +216,8 @@ namespace ExESotreExtension
         public static void GotLevelExp(int gameMode, int rank, int missionExp, int trainExp, ref int battleExpToday, ref int playerExp, out int incExp, out int gotExp, out string error)
         {
             int _gameMode = gameMode & 0xffff;
-            int _bonus = gameMode >> 16; ;
-            float bonusRate = ((float)_bonus) * 0.1f + 1;
+            int _bonus = gameMode >> 16;
+            float bonusRate = _bonus * 0.1f + 1;
 
             if ((trainExp == 1 && playerExp != 0) || missionExp > 15)
             {//just tutotial mode can gain Exp
