@@ -1,4 +1,5 @@
 using System;
+using MELROREN.ExE;
 
 namespace ExESotreExtension
 {
@@ -42,14 +43,14 @@ namespace ExESotreExtension
 		{//not use now
 			switch( gameMode )
 			{
-				case 1:
-				case 3:
+				case (int)GameMode.EMode_Rookie:
+				case (int)GameMode.EMode_Battle:
 					gotBattleExp = (int) (this.battleExpSet[ rank] * bonus);
 					break;
-				case 4:
+				case (int)GameMode.EMode_Endless:
 					gotBattleExp = (int) (this.groupExpSet[ rank] * bonus);
 					break;
-				case 5:
+				case (int)GameMode.EMode_Tutorial:
 					gotBattleExp = (int) (this.groupExpSet2[ rank] * bonus);
 					break;
 				default:

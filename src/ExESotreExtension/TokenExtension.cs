@@ -136,7 +136,7 @@ namespace ExESotreExtension
                 error = "disallow";
                 return;
             }
-            if (_gameMode == 3)//multiplayer mode
+            if (_gameMode == (int)GameMode.EMode_Battle)//multiplayer mode
             {//do not have coin limit , in multiplayer
                 if (pickCoin > 400)
                 {
@@ -187,7 +187,7 @@ namespace ExESotreExtension
             gainedCoin = Math.Min((mCoinCommodityInfo.nWeeklyGotCoin - weeklyGot), gainedCoin);
             weeklyGot = weeklyGot + gainedCoin;
 
-            if (_gameMode == 3)//multiplayer mode
+            if (_gameMode == (int)GameMode.EMode_Battle)//multiplayer mode
             {//limit pick coin , although in multiplayer
                 if (pickCoin > 500)
                 {
