@@ -22,8 +22,7 @@ namespace ExESotreExtension
 
 			if( charlevel > 0 && charlevel < 6 )
 			{
-				int[] updataEp = {1, 4, 8, 64, 128};
-				charExp = Math.Max(charExp, updataEp[charlevel - 1]);
+				charExp = Math.Max(charExp, CharacterInfor.updateExp[charlevel - 1]);
 				charIndex = binaryExp.ToString();
 				error = "ok";
 			}
