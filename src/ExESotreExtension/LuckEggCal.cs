@@ -30,7 +30,7 @@ namespace ExESotreExtension
         private const int charParamFlag = 18;
         private const int timeFlag = 24;
 
-        private DateTime ducTime = new DateTime(2010, 1, 1);
+        private DateTime fiducialTime = new DateTime(2010, 1, 1);
 
         public LuckEggCal()
         {
@@ -69,7 +69,7 @@ namespace ExESotreExtension
                         DateTime freshTime = GetFreshTime(userData);
                         if (sysTime > freshTime)
                         {
-                            TimeSpan ts = new DateTime(sysTime.Year, sysTime.Month, sysTime.Day).AddDays(1) - ducTime;
+                            TimeSpan ts = new DateTime(sysTime.Year, sysTime.Month, sysTime.Day).AddDays(1) - fiducialTime;
                             byte[] freshTick = BitConverter.GetBytes(ts.TotalSeconds);
                             Array.Copy(data, 1, userData, 0, timeFlag);
                             Array.Copy(freshTick, 0, userData, timeFlag, 8);
@@ -171,11 +171,11 @@ namespace ExESotreExtension
         private DateTime GetFreshTime(byte[] userData)
         {
             double ticks = BitConverter.ToDouble(userData, timeFlag);
-            return ducTime.AddSeconds(ticks);
+            return fiducialTime.AddSeconds(ticks);
         }
         private void SetFreshTime(ref byte[] userData, DateTime sysTime)
         {
-            TimeSpan ts = sysTime - ducTime;
+            TimeSpan ts = sysTime - fiducialTime;
             byte[] freshTick = BitConverter.GetBytes(ts.TotalSeconds);
             Array.Copy(freshTick, 0, userData, timeFlag, 8);
         }
