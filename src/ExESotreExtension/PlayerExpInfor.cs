@@ -40,7 +40,7 @@ namespace ExESotreExtension
 		}
 
 		public void BattleExpWithRank(int gameMode, int rank, float bonus, out int gotBattleExp)
-		{//not use now
+		{
 			switch( gameMode )
 			{
 				case (int)GameMode.EMode_Rookie:
